@@ -1,0 +1,9 @@
+namespace languard
+{
+    struct COPYDATASTRUCT
+    {
+        public int dwData;
+        public int cbData;
+        public int lpData;
+    }
+}
