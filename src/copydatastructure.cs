@@ -2,8 +2,8 @@ namespace languard
 {
     struct COPYDATASTRUCT
     {
-        public int dwData;
+        public System.IntPtr dwData;
         public int cbData;
-        public int lpData;
+        public System.IntPtr lpData;
     }
 }

@@ -111,7 +111,7 @@ namespace languard
                         COPYDATASTRUCT mystr = (COPYDATASTRUCT) m.GetLParam(typeof(COPYDATASTRUCT));
 
                         Byte[] strBytes = new Byte[mystr.cbData];
-                        IntPtr ptr = new IntPtr(mystr.lpData);
+                        IntPtr ptr = mystr.lpData;
 
                         Marshal.Copy(ptr, strBytes, 0, mystr.cbData);
                         string str = System.Text.Encoding.Unicode.GetString(strBytes);

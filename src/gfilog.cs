@@ -36,6 +36,12 @@ namespace NorveRio
         }
 
         [DllImport("landetro_log.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
+        private static extern bool gfilog_start_ex_w(ref UIntPtr hndl, string strRequest, string strSource, int nLocking, string strLogFile, string strRegistryKey, int nOutputType, int nLogFileLimit);
+
+        [DllImport("landetro_log.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
+        private static extern bool gfilog_log_w(uint hndl, uint EntryType, int nLevel, IntPtr pData, int nDataSize, string strMessage, string strExtra);
+
+        [DllImport("landetro_log.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         private static extern void gfilog_stop(uint hndl);
 
         [DllImport("landetro_log.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]

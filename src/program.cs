@@ -33,9 +33,16 @@ namespace languard
         [DllImport("User32")]
         public static extern IntPtr FindWindow(string className, string windowName);
 
+        [STAThread]
+        static int Main(string[] args)
+        {
+            return Start(string.Join(" ", args));
+        }
+
         static int Start(string strParams)
         {
-            System.Threading.Thread.CurrentThread.ApartmentState = System.Threading.ApartmentState.STA;
+            if (System.Threading.ApartmentState.STA != System.Threading.Thread.CurrentThread.GetApartmentState())
+                System.Threading.Thread.CurrentThread.ApartmentState = System.Threading.ApartmentState.STA;
             LANDETROLog.InitializeLogging("languardframework", "framework");
             LANDETROLog.LogInfo("Application is starting...");           
 
