@@ -1,12 +1,9 @@
-/* Stand-in for dproxy.dll, the product's data proxy: languard only starts it and frees it. */
-static int initialized;
-
+/* Stand-in for dproxy.dll, the product's data proxy: languard only starts it and frees it,
+   and this stand-in holds nothing to start or free. */
 void InitializeDproxy(void)
 {
-    initialized = 1;
 }
 
 void FreeResources(void)
 {
-    initialized = 0;
 }
