@@ -1,7 +1,6 @@
 // Stand-in for the product's COM configuration module (CRMIMODULELib), which this repository
 // doesn't hold: options, stored credentials and update settings, kept as key=value lines in one
 // file, config.ini, in the working directory. A missing file or key reads as empty (0 for a number).
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

@@ -1,7 +1,6 @@
 // Stand-in for the maker's string and licensing API (LsapiDotnet), which this repository doesn't
 // hold: branding strings through apistrings.dll, a string table of its own for each section, and
 // a licence check that always refuses the full licence.
-using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Text;
