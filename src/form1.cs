@@ -76,8 +76,6 @@ namespace languard
             {
                 System.Diagnostics.Process proc = new Process();
 
-                ProcessStartInfo psi = new ProcessStartInfo("update.exe", "/i /n");
-
                 proc.StartInfo.FileName = "update.exe";
                 proc.StartInfo.Arguments = "/i /n /a";    // check autocheck.
                 proc.Start();
