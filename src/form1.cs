@@ -106,12 +106,11 @@ namespace languard
                 {
                     try
                     {
-                        COPYDATASTRUCT mystr = (COPYDATASTRUCT) m.GetLParam(typeof(COPYDATASTRUCT));
+                        COPYDATASTRUCT copyData = (COPYDATASTRUCT) m.GetLParam(typeof(COPYDATASTRUCT));
 
-                        Byte[] strBytes = new Byte[mystr.cbData];
-                        IntPtr ptr = mystr.lpData;
+                        Byte[] strBytes = new Byte[copyData.cbData];
 
-                        Marshal.Copy(ptr, strBytes, 0, mystr.cbData);
+                        Marshal.Copy(copyData.lpData, strBytes, 0, copyData.cbData);
                         string str = System.Text.Encoding.Unicode.GetString(strBytes);
 
                         lbProgress.Text = str;
