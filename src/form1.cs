@@ -132,9 +132,9 @@ namespace languard
         private void Form1_Load(object sender, EventArgs e)
         {
             this.ShowInTaskbar = true;
-            LoadStringsLsapi loadstringlsapi1 = new LoadStringsLsapi();
-            loadstringlsapi1.Initialize("MainApp");
-            this.lbProgress.Text = loadstringlsapi1.LoadStringFromLSAPI("IDS_LoadInitializing");
+            LoadStringsLsapi mainAppStrings = new LoadStringsLsapi();
+            mainAppStrings.Initialize("MainApp");
+            this.lbProgress.Text = mainAppStrings.LoadStringFromLSAPI("IDS_LoadInitializing");
         }
 
         private void Form1_VisibleChanged(object sender, EventArgs e)

@@ -112,9 +112,9 @@ namespace languard
                 {
                     LANDETROLog.LogInfo("Displaying warning.");
                     
-                    LsapiDotnet.LoadStringsLsapi loadstringlsapi1 = new LsapiDotnet.LoadStringsLsapi();
-                    loadstringlsapi1.Initialize("MainApp");
-                    MessageBox.Show(loadstringlsapi1.FormatLSAPI("IDS_MsgAnotherInstanceRunning", new string[] { LsapiDotnet.BrandingLsapi.LoadBrandingString(4) }), LsapiDotnet.BrandingLsapi.LoadBrandingString(4), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    LsapiDotnet.LoadStringsLsapi mainAppStrings = new LsapiDotnet.LoadStringsLsapi();
+                    mainAppStrings.Initialize("MainApp");
+                    MessageBox.Show(mainAppStrings.FormatLSAPI("IDS_MsgAnotherInstanceRunning", new string[] { LsapiDotnet.BrandingLsapi.LoadBrandingString(4) }), LsapiDotnet.BrandingLsapi.LoadBrandingString(4), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
             catch (Exception exception)
