@@ -165,7 +165,7 @@ namespace NorveRio
                     if (GFILOG_TYPE_ERROR == p_nLogLevel) 
                     {
                         //dump the stack
-                        gfilog_log_w(hndl.ToUInt32(), GFILOG_TYPE_INFORMATION, 0, new IntPtr(0), 0, "CALL STACK LISTING :", "");
+                        gfilog_log_w(hndl.ToUInt32(), GFILOG_TYPE_INFORMATION, GFILOG_LEVEL_0, IntPtr.Zero, 0, "CALL STACK LISTING :", "");
 
                         StackTrace st = new StackTrace ( 2 );
 
@@ -173,11 +173,11 @@ namespace NorveRio
                         {
                             string strMessageToBeSent = "";
                             strMessageToBeSent = sf.GetMethod().ReflectedType.Name+"."+sf.GetMethod().Name;
-                            gfilog_log_w(hndl.ToUInt32(), GFILOG_TYPE_INFORMATION, 0, new IntPtr(0), 0, strMessageToBeSent, "");
+                            gfilog_log_w(hndl.ToUInt32(), GFILOG_TYPE_INFORMATION, GFILOG_LEVEL_0, IntPtr.Zero, 0, strMessageToBeSent, "");
                         }
 
                         //and finish it
-                        gfilog_log_w(hndl.ToUInt32(), GFILOG_TYPE_INFORMATION, 0, new IntPtr(0), 0, "CALL STACK LISTING END.", "");
+                        gfilog_log_w(hndl.ToUInt32(), GFILOG_TYPE_INFORMATION, GFILOG_LEVEL_0, IntPtr.Zero, 0, "CALL STACK LISTING END.", "");
                     }
 
                     gfilog_stop(hndl.ToUInt32());
